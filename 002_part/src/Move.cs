@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// Object used to create board solutions for the hint system
+public class Move {
+	public Piece[,] board;
+	public int numMoves;
+	public List<MoveDirection> moveSequence;
+	/// <summary>
+	/// The board is stored by reference, not copied.
+	/// </summary>
+	public Move(Piece[,] b, int m){
+		board = b;
+		numMoves = m;
+		moveSequence = new List<MoveDirection>();
+	}
+	public Move(Piece[,] b, int m, List<MoveDirection> seq){
+		board = b;
+		numMoves = m;
+		// The list is copied, so later changes to seq do not affect this move.
+		moveSequence = new List<MoveDirection>();
+		foreach(MoveDirection d in seq){
+			moveSequence.Add(d);
+		}
+	}
+}
+/// <summary>
+/// Marked Serializable so Unity can serialize board strings and their move counts.
+/// </summary>
+[System.Serializable]
+public class BoardPair {
+	public string boardString;
+	public int boardMoves;
+	public BoardPair(){}
+}
