@@ -17,6 +17,7 @@ public class Blinker : MonoBehaviour {
 	}
 
 	public void StartBlink(){
+		refreshCoroutine = StartCoroutine(DoBlink(blinkTime));
 	}
 
 	/// <summary>

@@ -1147,7 +1147,21 @@ public class GameBoard : MonoBehaviour {
 
 	public void FillBoardEnc( Piece[,] board, string boardCode ) {
 		byte[] bytes = System.Convert.FromBase64String(boardCode);
-		string str = System.BitConverter.ToString(bytes);
+		string str = string.Empty;
+		foreach( byte b in bytes ) {
+			str += System.Convert.ToString(b, 2).PadLeft(8, '0');
+		}
+		// Each cell is the piece whose 3-bit bin code stands at its place, in GetBoardString's order.
+		Piece[] kinds = { new Piece(), new Barrier(), new Blocker(), new Goal(), new Target() };
+		string code = string.Empty;
+		for( int n=0; n<board.Length; n++ ) {
+			foreach( Piece kind in kinds ) {
+				if( kind.bin == str.Substring(3*n, 3) ) {
+					code += kind.text;
+				}
+			}
+		}
+		FillBoard(board, code);
 	}
 
 	public void FillBoard( Piece[,] board, string boardCode ) {

@@ -33,3 +33,14 @@ public class BoardPair {
 	public int boardMoves;
 	public BoardPair(){}
 }
+// Outcome of a slide: NoChange when nothing moved, Win when the target dropped into the goal, Fail
+// when another piece did.
+public enum MoveResult { NoChange, Standard, Win, Fail }
+// The four directions index GameBoard.movements, so None comes last.
+public enum MoveDirection { Left, Right, Up, Down, None }
+// The solution lengths, in moves, that one difficulty's boards are drawn from. A struct, so the
+// elements of new Range[7] can be filled in place.
+public struct Range {
+	public int start;
+	public int end;
+}
