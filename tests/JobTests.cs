@@ -53,6 +53,7 @@ public class JobTests : GameTest {
 		Assert.Equal(3, Array.FindAll(UnityEngine.Object.FindObjectsOfType<GUITexture>(), g => g.enabled).Length);
 		Assert.Contains("Play Games: score LEADERBOARD_TOTAL_STARS 12", log.ToString());
 		Assert.Contains("Play Games: achievement ACHIEVEMENT_STARS_10", log.ToString());
+		Assert.Contains("Sound: target finish", log.ToString());
 		Temporary effect = Assert.Single(UnityEngine.Object.FindObjectsOfType<Temporary>());
 		Assert.True(new Vector3(0, 1, -2) == effect.transform.position);
 		Assert.StartsWith("3,3,3,3,0,", PlayerPrefs.GetString("Completion0", ""));
@@ -224,9 +225,11 @@ public class JobTests : GameTest {
 		Assert.True(StaticVars.gameCenterConnected);
 		Assert.Equal(Environment.GetEnvironmentVariable("PLAY_ACCOUNT") ?? Environment.UserName, StaticVars.playerName);
 		game.board.SendMessage("ReportScoreAndroid", "LB 2");
+		game.board.SendMessage("ReportScoreAndroid", "LB3");
 		Play("send ShowLeaderboards", "send ShowAchievements");
 		Assert.DoesNotContain("score LB 1", log.ToString());
 		Assert.Contains("  LB 2", log.ToString());
+		Assert.DoesNotContain("LB3", log.ToString());
 		Assert.Contains("Play Games achievements:", log.ToString());
 		Play("send Disconnect");
 		Assert.Equal("You", StaticVars.playerName);
@@ -261,14 +264,15 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void J16_DebugKeysSolveEncodeAndWriteANewBoardSet() {
-		SetBoard(OneMoveWin, 1);
+		string allKinds = "T0G000B0S0" + Empty4.Substring(5);
+		SetBoard(allKinds, 1);
 		Play("space");
 		Assert.Contains("Solved in 1 moves", log.ToString());
 		Directory.CreateDirectory("Assets/Data");
 		Piece before = game.Board()[0, 0];
 		Play("p");
 		Assert.NotSame(before, game.Board()[0, 0]);
-		Assert.Equal(OneMoveWin, Board());
+		Assert.Equal(allKinds, Board());
 		Play("wait 700");
 		Assert.Contains("Done writing all generated boards", log.ToString());
 		Engine.Reset();

@@ -99,6 +99,7 @@ public class Animate : MonoBehaviour {
 			yield return new WaitForFixedUpdate();
 		}
 		if (finishSound) {
+			audio.clip = finishSound;
 			audio.Play ();
 		}
 		animating = false;
