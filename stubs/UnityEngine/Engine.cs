@@ -54,7 +54,7 @@ namespace UnityEngine {
 			frame++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach( Behaviour b in Live() ) {
+			foreach( MonoBehaviour b in Live() ) {
 				if( !b.started ) {
 					b.started = true;
 					Call(b, "Start", null);
@@ -66,17 +66,11 @@ namespace UnityEngine {
 			Resume(false);
 		}
 
-		static List<Behaviour> Live() {
-			List<Behaviour> live = new List<Behaviour>();
-			foreach( Component c in components.ToArray() ) {
-				if( c is MonoBehaviour b && b && b.enabled && b.gameObject.activeInHierarchy ) {
-					live.Add(b);
-				}
-			}
-			return live;
+		static MonoBehaviour[] Live() {
+			return Array.FindAll(Object.FindObjectsOfType<MonoBehaviour>(), b => b.enabled);
 		}
 		static void Run( string method ) {
-			foreach( Behaviour b in Live() ) {
+			foreach( MonoBehaviour b in Live() ) {
 				if( b && b.started ) {
 					Call(b, method, null);
 				}
@@ -158,13 +152,13 @@ namespace UnityEngine {
 					go.transform.parent.children.Remove(go.transform);
 				}
 				objects.Remove(go);
-			} else if( obj is Component c && c.awoken ) {
-				Call(c, "OnDestroy", null);
+			} else if( obj is Component c ) {
+				if( c.awoken ) {
+					Call(c, "OnDestroy", null);
+				}
+				components.Remove(c);
 			}
 			obj.destroyed = true;
-			if( obj is Component dead ) {
-				components.Remove(dead);
-			}
 		}
 
 		// Clones the object's GameObject with its components, their field values and its children;
