@@ -152,6 +152,7 @@ public class Game {
 	}
 	static Transform Prefab( string name, Type script ) {
 		GameObject go = new GameObject(name, script);
+		go.transform.position = new Vector3(0, 1, 0); // at the height a piece stands on the board
 		Engine.MakePrefab(go);
 		return go.transform;
 	}

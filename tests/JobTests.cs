@@ -17,6 +17,11 @@ public class JobTests : GameTest {
 		Assert.Equal("Moves: 0", game.moves.text);
 		Assert.Equal("0", game.starCount.text);
 		Assert.All(game.boardStars, s => Assert.Equal("missing star", s.sprite.name));
+		foreach( Piece piece in game.Board() ) {
+			if( piece.rep ) {
+				Assert.Equal(-0.6f, ((Transform)Assert.Single(piece.rep)).position.y, 3);
+			}
+		}
 	}
 
 	[Fact]
@@ -245,6 +250,13 @@ public class JobTests : GameTest {
 		Environment.SetEnvironmentVariable("PLAY_ACCOUNT", null);
 		Assert.False(StaticVars.gameCenterConnected);
 		Assert.Equal(0, PlayerPrefs.GetInt("GameCenterConectPref", 1));
+		// Once the manager is destroyed, a cancelled sign-in no longer reaches it.
+		PlayerPrefs.SetInt("GameCenterConectPref", 1);
+		UnityEngine.Object.Destroy(game.board.GetComponent<AndroidNativeManager>());
+		Environment.SetEnvironmentVariable("PLAY_ACCOUNT", "");
+		SA_Singleton<GooglePlayConnection>.instance.connect();
+		Environment.SetEnvironmentVariable("PLAY_ACCOUNT", null);
+		Assert.Equal(1, PlayerPrefs.GetInt("GameCenterConectPref", 0));
 	}
 
 	[Fact]

@@ -174,7 +174,7 @@ public class AndroidNativeManager : AndroidNativeExampleBase {
 	
 	void OnDestroy() {
 		
-		
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
 		if(!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
 			GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
 			GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;

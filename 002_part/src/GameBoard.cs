@@ -644,9 +644,9 @@ public class GameBoard : MonoBehaviour {
 		if( mirror ) {
 			Transform go2 = Instantiate(prefab) as Transform;
 			go2.localScale = new Vector3(-1f*go2.localScale.x, -1f*go2.localScale.y, -1f*go2.localScale.z);
-			// Reflects the copy's height around the top of the board: y' = boardY + 2(y − boardY).
+			// Reflects the copy's height around the top of the board: y' = boardY − (y − boardY).
 			// The copy is parented to the original so it moves with it.
-			go2.position = new Vector3(go2.position.x, boardY + 2.0f*(go2.position.y-boardY), go2.position.z);
+			go2.position = new Vector3(go2.position.x, boardY - (go2.position.y-boardY), go2.position.z);
 			go2.parent = go;
 		}
 		return go; // dont return go2 even in mirror mode because only ONE is needed
