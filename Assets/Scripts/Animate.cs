@@ -26,7 +26,7 @@ public class Animate : MonoBehaviour {
 	private Coroutine animCoroutine;
 	// Initialize attributes
 	void Awake(){
-		audio = gameObject.AddComponent<AudioSource>() as AudioSource;
+		audio = gameObject.AddComponent<AudioSource>();
 		audio.clip = finishSound;
 		startTime = animationTime;
 	}

@@ -27,9 +27,9 @@ public class Completion : MonoBehaviour {
 		for(int i = 0; i < totalStars; i++){
 			// Stars are spaced starWidth apart with the row centred. With 3 stars and 0.15 the x
 			// positions are 0.275, 0.425 and 0.575.
-			stars[i] = Instantiate(star, new Vector3(0.5f - 0.5f*totalStars*starWidth + i*starWidth, 0.65f, 0.0f), Quaternion.identity) as Transform;
+			stars[i] = Instantiate(star, new Vector3(0.5f - 0.5f*totalStars*starWidth + i*starWidth, 0.65f, 0.0f), Quaternion.identity);
 			// Size is a fraction of the screen width, giving a square of equal pixels.
-			float realStarWidth = (Screen.width)*starWidth;
+			float realStarWidth = Screen.width*starWidth;
 			stars[i].GetComponent<GUITexture>().pixelInset = new Rect(0, 0, realStarWidth, realStarWidth);
 		}
 	}

@@ -107,7 +107,7 @@ public class GUIControl : MonoBehaviour {
 	// Animates sidepanel
 	private IEnumerator AnimatePanel(float speed){
 		panelActive = true;
-		float xpos = panel.position.x + 0.0f;
+		float xpos = panel.position.x;
 		while(xpos != panelTargetPos){
 			// Each frame covers deltaTime*speed of the remaining distance, about 1.7% at 60 fps
 			// with speed 1.

@@ -576,11 +576,11 @@ public class GameBoard : MonoBehaviour {
 		MovementGuide.CrossFadeAlpha(0, 0, false);
 		Finger.CrossFadeAlpha(0, 0, false);
 		
-		Transform blockerHelp = Instantiate(blocker) as Transform;
-		Transform targetHelp = Instantiate(target) as Transform;
-		Transform goalHelp1 = Instantiate(goal) as Transform;
-		Transform goalHelp2 = Instantiate(goal) as Transform;
-		Transform veil = Instantiate(helpVeil) as Transform;
+		Transform blockerHelp = Instantiate(blocker);
+		Transform targetHelp = Instantiate(target);
+		Transform goalHelp1 = Instantiate(goal);
+		Transform goalHelp2 = Instantiate(goal);
+		Transform veil = Instantiate(helpVeil);
 		Vector3 yOffset = new Vector3(0,2f,0);
 		blockerHelp.position = GetPos(1,2) + yOffset;
 		targetHelp.position = GetPos(1,0) + yOffset;
@@ -640,9 +640,9 @@ public class GameBoard : MonoBehaviour {
 	
 	private Transform MakeInstance( Transform prefab, bool mirror ) {
 		float boardY = transform.position.y + transform.localScale.y;
-		Transform go = Instantiate(prefab) as Transform;
+		Transform go = Instantiate(prefab);
 		if( mirror ) {
-			Transform go2 = Instantiate(prefab) as Transform;
+			Transform go2 = Instantiate(prefab);
 			go2.localScale = new Vector3(-1f*go2.localScale.x, -1f*go2.localScale.y, -1f*go2.localScale.z);
 			// Reflects the copy's height around the top of the board: y' = boardY − (y − boardY).
 			// The copy is parented to the original so it moves with it.
