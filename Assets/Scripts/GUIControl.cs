@@ -42,8 +42,7 @@ public class GUIControl : MonoBehaviour {
 		// A Submit press (controller or TV remote) toggles the panel. The first one switches to
 		// non-touch mode and selects the current difficulty button: "Button" for 0, "Button N"
 		// otherwise. These names must match scene objects.
-		bool getEsc = Input.GetButtonDown("Submit");
-		if(getEsc){
+		if(Input.GetButtonDown("Submit")){
 			PanelClick();
 			if(!TVflag){
 			TVflag = true;

@@ -1141,8 +1141,7 @@ public class GameBoard : MonoBehaviour {
 			bytes[i] = System.Convert.ToByte(str.Substring(8 * i, 8), 2);
 		}
 		
-		string base64Str = System.Convert.ToBase64String (bytes);
-		return base64Str;
+		return System.Convert.ToBase64String (bytes);
 	}
 
 	public void FillBoardEnc( Piece[,] board, string boardCode ) {
@@ -1169,8 +1168,7 @@ public class GameBoard : MonoBehaviour {
 			for( int i=0; i<board.GetLength(0); i++ ) {
 				// The code is read row by row with i changing fastest, in the same order
 				// GetBoardString writes. It must hold at least width×height characters.
-				char[] chars = boardCode.ToCharArray();
-				switch( chars[i+j*board.GetLength(0)] ) {
+				switch( boardCode[i+j*board.GetLength(0)] ) {
 				case '0':
 					board[i,j] = new Piece();
 					break;

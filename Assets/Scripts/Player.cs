@@ -101,14 +101,12 @@ public class Player : MonoBehaviour
 	
 	void PlayMusic ()
 	{
-		AudioSource audio = GetComponent<AudioSource>();
-		audio.Play();
+		GetComponent<AudioSource>().Play();
 	}
 	
 	void StopMusic ()
 	{
-		AudioSource audio = GetComponent<AudioSource>();
-		audio.Stop();
+		GetComponent<AudioSource>().Stop();
 	}
 	
 	public void Load ()

@@ -52,12 +52,10 @@ public class Piece {
 	public Piece Copy(){
 		// The copy shares the same rep Transform. CopyNoRep leaves rep null for boards with no
 		// scene objects.
-		Piece p = new Piece(slidable,solid,goal,target,text,bin,rep);
-		return p;
+		return new Piece(slidable,solid,goal,target,text,bin,rep);
 	}
 	public Piece CopyNoRep(){
-		Piece p = new Piece(slidable,solid,goal,target,text,bin);
-		return p;
+		return new Piece(slidable,solid,goal,target,text,bin);
 	}
 	/// <summary>
 	/// Copies every field except rep into p, so p keeps its own scene object.
