@@ -8,7 +8,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 public class GameBoard : MonoBehaviour {
 
-	public static int MaxInt = 2147483647; //max int C# 
+	public static int MaxInt = int.MaxValue;
 
 	public float boardHeightOffset = 1f;
 	// timer related
@@ -1299,7 +1299,7 @@ public class GameBoard : MonoBehaviour {
 	}
 
 	private void FillDifficultyRanges() {
-		levelRanges = new Range[7];
+		levelRanges = new Range[Player.numDifficultyLevels];
 		levelRanges[0].start = 2;
 		levelRanges[0].end = 3;
 		levelRanges[1].start = 3;

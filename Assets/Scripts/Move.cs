@@ -39,7 +39,7 @@ public enum MoveResult { NoChange, Standard, Win, Fail }
 // The four directions index GameBoard.movements, so None comes last.
 public enum MoveDirection { Left, Right, Up, Down, None }
 // The solution lengths, in moves, that one difficulty's boards are drawn from. A struct, so the
-// elements of new Range[7] can be filled in place.
+// elements of a new Range array can be filled in place.
 public struct Range {
 	public int start;
 	public int end;
