@@ -5,15 +5,6 @@ using UnityEngine;
 [Serializable]
 public class StaticVars : MonoBehaviour
 {
-	
-	
-	
-	public StaticVars()
-	{
-	}
-	
-	
-	
 	/// <summary>
 	/// Statics are not serialized by Unity; these values reset on domain reload and are shared by
 	/// all instances.
